@@ -275,6 +275,19 @@ namespace ImageShop
         }
 
         /// <summary>
+        /// Method that applies the effect chosen in fxCombo to the picture in the edit canvas.
+        /// </summary>
+        /// <param name="sender"></param>
+        /// <param name="e"></param>
+        private void fxCombo_SelectionChanged(object sender, SelectionChangedEventArgs e)
+        {
+            foreach (Image img in editCanvas.Children)
+            {
+                img.Effect = fxCombo.SelectedItem as System.Windows.Media.Effects.Effect;
+            }
+        }
+
+        /// <summary>
         /// Method that will clear out edit canvas, so we can add new images later.
         /// </summary>
         private void ClearEditCanvas()
