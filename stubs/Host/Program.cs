@@ -98,9 +98,10 @@ namespace Host
         {
             var window = app.MainWindow;
             if (window != null)
+            {
                 Console.WriteLine("[Window " + window.WindowState + (window.Drag == null ? "" : ", " + window.Drag) + "]");
-            if (window != null)
                 window.Drag = null;
+            }
             Print(app.RootVisual, "");
         }
 

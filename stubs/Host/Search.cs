@@ -40,6 +40,7 @@ namespace Host
 
         List<Dictionary<string, object>> rows;
         int row;
+        string pictures;
 
         public bool EOF { get { return row >= rows.Count; } }
         public Recordset Fields { get { return this; } }
@@ -76,7 +77,8 @@ namespace Host
                 tests.Add(file => pattern.IsMatch(Text(Property(file, property))) != not);
             }
             string[] columns = select.Groups[1].Value.Split(',').Select(c => c.Trim()).ToArray();
-            rows = Directory.EnumerateFiles(Environment.GetFolderPath(Environment.SpecialFolder.MyPictures), "*", SearchOption.AllDirectories)
+            pictures = Environment.GetFolderPath(Environment.SpecialFolder.MyPictures);
+            rows = Directory.EnumerateFiles(pictures, "*", SearchOption.AllDirectories)
                 .Where(file => tests.All(test => test(file)))
                 .Select(file => columns.ToDictionary(c => c, c => Property(file, c))).ToList();
             row = 0;
@@ -84,7 +86,7 @@ namespace Host
 
         static string Text(object value) { return value is string[] words ? string.Join(" ", words) : (string)value; }
 
-        static object Property(string file, string name)
+        object Property(string file, string name)
         {
             switch (name)
             {
@@ -97,9 +99,8 @@ namespace Host
         }
 
         /// <summary>The path as the shell shows it: the Pictures folder as "My Pictures".</summary>
-        static string Display(string file)
+        string Display(string file)
         {
-            string pictures = Environment.GetFolderPath(Environment.SpecialFolder.MyPictures);
             return Path.Combine(Path.GetDirectoryName(pictures), "My " + Path.GetFileName(pictures)) + file.Substring(pictures.Length);
         }
 
