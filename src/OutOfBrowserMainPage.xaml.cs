@@ -220,8 +220,12 @@ namespace ImageShop
 
             BitmapImage bm = new BitmapImage();
 
-            // SetSource decodes the picture from the open stream into the bitmap.
-            bm.SetSource(fs);
+            // SetSource decodes the picture from the open stream into the bitmap; the stream is
+            // closed after.
+            using (fs)
+            {
+                bm.SetSource(fs);
+            }
 
             imgLoad.Margin = new Thickness(5);
             imgLoad.Stretch = Stretch.UniformToFill;

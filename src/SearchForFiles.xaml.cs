@@ -65,12 +65,13 @@ namespace ImageShop
         /// </summary>
         private void AsyncSearchFiles()
         {
+            dynamic con = null, rs = null;
             try
             {
                 if (System.Runtime.InteropServices.Automation.AutomationFactory.IsAvailable)
                 {
-                    dynamic con = System.Runtime.InteropServices.Automation.AutomationFactory.CreateObject("ADODB.Connection");
-                    dynamic rs = System.Runtime.InteropServices.Automation.AutomationFactory.CreateObject("ADODB.Recordset");
+                    con = System.Runtime.InteropServices.Automation.AutomationFactory.CreateObject("ADODB.Connection");
+                    rs = System.Runtime.InteropServices.Automation.AutomationFactory.CreateObject("ADODB.Recordset");
                     con.Open("Provider=Search.CollatorDSO;Extended properties='Application=Windows';");
                     // Doubling single quotes keeps the keyword inside the CONTAINS string literal.
                     string query = "SELECT System.ItemPathDisplay, System.Keywords FROM SYSTEMINDEX WHERE System.Kind = 'picture' AND CONTAINS (System.Keywords, '" + searchTxtBox.Text.Replace("'", "''")
@@ -100,10 +101,13 @@ namespace ImageShop
                         string p = rs.Fields.Item("System.ItemPathDisplay").Value.ToString();
                         try
                         {
-                            // Strips the first "My " from the path, e.g. "C:\Users\a\My
-                            // Pictures\x.jpg" becomes "C:\Users\a\Pictures\x.jpg"; paths without
-                            // it throw and are skipped.
-                            System.IO.FileInfo x = new FileInfo(p.Remove(p.IndexOf("My "), 3));
+                            // The shell shows some folders with "My ", e.g. "C:\Users\a\My
+                            // Pictures\x.jpg" for "C:\Users\a\Pictures\x.jpg": a path that exists is
+                            // kept, else the first "My " whose removal names an existing file is removed.
+                            string f = p;
+                            for (int i = p.IndexOf("My "); i >= 0 && !File.Exists(f); i = p.IndexOf("My ", i + 1))
+                                f = File.Exists(p.Remove(i, 3)) ? p.Remove(i, 3) : p;
+                            System.IO.FileInfo x = new FileInfo(f);
                             SearchResults.Add(x);
                         }
                         catch { }
@@ -120,7 +124,10 @@ namespace ImageShop
             }
             catch (Exception ex)
             {
-                // Any failure empties the results, shows the message in the box and paints it red.
+                // Any failure closes what is still open, empties the results, shows the message in
+                // the box and paints it red.
+                try { rs.Close(); } catch { }
+                try { con.Close(); } catch { }
                 SearchResults.Clear();
                 searchTxtBox.Text = ex.Message;
                 searchTxtBox.Background = new SolidColorBrush(Colors.Red);

@@ -10,8 +10,8 @@ namespace ImageShop
     public partial class WindowControls : UserControl
     {
         /// <summary>
-        /// Tracks the state this control last set; if the window is resized another way it can
-        /// disagree with the real WindowState.
+        /// Whether the window is maximized, read from the window on each maximize click, since it
+        /// can also be resized another way.
         /// </summary>
         bool maximized = false;
         public WindowControls()
@@ -22,6 +22,7 @@ namespace ImageShop
         {
             // Toggles between Maximized and Normal on each click, flipping the flag alongside the
             // window state.
+            maximized = Application.Current.MainWindow.WindowState == WindowState.Maximized;
             if (!maximized)
             {
                 Application.Current.MainWindow.WindowState = WindowState.Maximized;
@@ -35,8 +36,7 @@ namespace ImageShop
         }
         private void minimize_MouseLeftButtonUp(object sender, MouseButtonEventArgs e)
         {
-            // Minimize does not change the maximized flag, so the next maximize click still
-            // follows the last toggle.
+            // The maximized flag is read from the window again on the next maximize click.
             Application.Current.MainWindow.WindowState = WindowState.Minimized;
         }
         private void close_MouseLeftButtonUp(object sender, MouseButtonEventArgs e)

@@ -24,7 +24,7 @@ namespace ImageShop.Tests
         /// <summary>A picture in the Pictures folder, tagged with the keywords in its XMP packet.</summary>
         string Picture(string name, params string[] keywords)
         {
-            string path = Path.Combine(home, "Pictures", name);
+            string path = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.MyPictures, Environment.SpecialFolderOption.DoNotVerify), name);
             Directory.CreateDirectory(Path.GetDirectoryName(path));
             File.WriteAllText(path, "<x:xmpmeta xmlns:x='adobe:ns:meta/'><rdf:RDF xmlns:rdf='http://www.w3.org/1999/02/22-rdf-syntax-ns#'>"
                 + "<rdf:Description xmlns:dc='http://purl.org/dc/elements/1.1/'><dc:subject><rdf:Bag>"
@@ -79,10 +79,11 @@ namespace ImageShop.Tests
         [Fact]
         public void OpenListsEveryJpgUnderPictures()
         {
-            Picture("a.jpg");
+            string a = Picture("a.jpg");
             Picture("trip/b.jpg");
             Picture("c.png");
             string screen = Last(Run("click openFileBtn\n"));
+            using (File.Open(a, FileMode.Open, FileAccess.ReadWrite, FileShare.None)) { } // no file is left open
             Assert.Contains("Image #ThumbnailImage Source=a.jpg", screen);
             Assert.Contains("Image #ThumbnailImage Source=b.jpg", screen);
             Assert.Equal(2, Count(screen, "Thumbnail\n"));
@@ -125,6 +126,7 @@ namespace ImageShop.Tests
         [Fact]
         public void SearchListsTaggedPicturesOutsideRecycleFolders()
         {
+            Environment.SetEnvironmentVariable("HOME", Path.Combine(home, "My home")); // a "My " outside the shell's folder names
             Picture("a.jpg", "beach", "sun");
             Picture("trip/b.jpg", "Beach");
             Picture("Recycle Bin/c.jpg", "beach");
@@ -200,8 +202,8 @@ namespace ImageShop.Tests
         {
             string output = Run("click maximize\nclick minimize\nclick maximize\nenter maximize\nclick grip\nenter grip\nclick toolbar\nleave grip\n");
             string[] windowLines = output.Split('\n').Where(l => l.StartsWith("[Window")).ToArray();
-            Assert.Equal(new[] { "[Window Normal]", "[Window Maximized]", "[Window Minimized]", "[Window Normal]", "[Window Normal]",
-                "[Window Normal, resizing BottomRight]", "[Window Normal]", "[Window Normal, dragging]", "[Window Normal]" }, windowLines);
+            Assert.Equal(new[] { "[Window Normal]", "[Window Maximized]", "[Window Minimized]", "[Window Maximized]", "[Window Maximized]",
+                "[Window Maximized, resizing BottomRight]", "[Window Maximized]", "[Window Maximized, dragging]", "[Window Maximized]" }, windowLines);
             Assert.Contains("TextBlock #maximize Text=[] Width=17 Height=17", Last(output));
             Assert.Contains("Grippy #grip Width=16 Height=16 Cursor=SizeNWSE", output);
             Assert.Contains("Grippy #grip Width=16 Height=16 Cursor=Arrow", Last(output));
