@@ -264,9 +264,9 @@ namespace ImageShop
 
             if (selectedItem != null)
             {
-                Thumbnail imgCtrl = selectedItem as Thumbnail;
+                Thumbnail thumb = selectedItem as Thumbnail;
 
-                Image img = imgCtrl.OriginalImage;
+                Image img = thumb.OriginalImage;
 
                 // This is the same Image instance the thumbnail holds, so the thumbnail's
                 // UniformToFill is replaced. Uniform shows the whole picture without cropping.
@@ -326,9 +326,9 @@ namespace ImageShop
         {
             // Each result is expected to be a FileInfo, the same type that dropped files and the
             // Open button pass in.
-            foreach (FileInfo i in searchBox.SearchResults)
+            foreach (FileInfo file in searchBox.SearchResults)
             {
-                AddImageToList(i); // we populalates our holding box with images from our SearchResults. 
+                AddImageToList(file); // we populalates our holding box with images from our SearchResults. 
             }
         }
     }

@@ -107,8 +107,7 @@ namespace ImageShop
                             string f = p;
                             for (int i = p.IndexOf("My "); i >= 0 && !File.Exists(f); i = p.IndexOf("My ", i + 1))
                                 f = File.Exists(p.Remove(i, 3)) ? p.Remove(i, 3) : p;
-                            System.IO.FileInfo x = new FileInfo(f);
-                            SearchResults.Add(x);
+                            SearchResults.Add(new FileInfo(f));
                         }
                         catch { }
                         rs.MoveNext();
