@@ -9,11 +9,11 @@ using Xunit;
 namespace ImageShop.Tests
 {
     /// <summary>Each test starts the program through the host, in a new home folder, types the commands and reads the screen.</summary>
-    public class JobTests : IDisposable
+    public class ImageShopTests : IDisposable
     {
         readonly string home = Path.Combine(Path.GetTempPath(), "imageshop-" + Guid.NewGuid());
 
-        public JobTests()
+        public ImageShopTests()
         {
             Directory.CreateDirectory(home);
             Environment.SetEnvironmentVariable("HOME", home);
